@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using AppendControl;
+using static SteamLauncher.AppendControl;
 
 using SteamLauncher;
 

@@ -1,0 +1,13 @@
+#!/bin/bash
+# Stand-in for the Steam client starting the launcher: it sets what the client hands to the game
+# (SteamAppId, the game language, the Steam Cloud folder) and what the Windows host has (LOCALAPPDATA,
+# ComSpec), then starts the launcher from its folder. Each setting can be given from outside.
+here=$(cd "$(dirname "$0")" && pwd)
+launcher_dir=${LAUNCHER_DIR:-$here/../src/bin/Debug/net48}
+export SteamAppId=${SteamAppId-340170}
+export STEAM_LANGUAGE=${STEAM_LANGUAGE:-english}
+export STEAM_CLOUD_DIR=${STEAM_CLOUD_DIR:-$HOME/.steam-standin/cloud}
+export LOCALAPPDATA=${LOCALAPPDATA:-$HOME/.steam-standin/localappdata}
+export ComSpec=${ComSpec:-$here/cmd.exe}
+mkdir -p "$STEAM_CLOUD_DIR" "$LOCALAPPDATA"
+cd "$launcher_dir" && exec mono SteamLauncher.exe "$@"
