@@ -3959,14 +3959,16 @@ namespace SteamLauncher
                 if (APIMethod.SysDataGetLauncherItem(GetNameTag(), ref wk_val))
                 {
                     // A negative stored value is ignored and leaves savelog unused. Otherwise the
-                    // value is divided by range_mag, truncating, and then clamped to 0..range_num.
-                    // Example: 55 with mag 10 gives 5, and with range_num 4 it becomes 4.
+                    // value is divided by range_mag, truncating, range_min is taken off as
+                    // SaveSerialize added it, and then it is clamped to 0..range_num. Example: 55
+                    // with mag 10 and min 0 gives 5, and with range_num 4 it becomes 4.
                     if (wk_val >= 0)
                     {
                         if (range_mag > 0)
                         {
                             wk_val /= range_mag;
                         }
+                        wk_val -= range_min;
 
                         if (wk_val < 0) { wk_val = 0; }
                         if (wk_val > range_num) { wk_val = range_num; }
