@@ -41,7 +41,7 @@ namespace SteamLauncher.Tests
             APIMethod.SysDataResetDefault();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             try { Directory.Delete(m_root, true); } catch (IOException) { }
