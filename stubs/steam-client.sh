@@ -10,4 +10,7 @@ export STEAM_CLOUD_DIR=${STEAM_CLOUD_DIR:-$HOME/.steam-standin/cloud}
 export LOCALAPPDATA=${LOCALAPPDATA:-$HOME/.steam-standin/localappdata}
 export ComSpec=${ComSpec:-$here/cmd.exe}
 mkdir -p "$STEAM_CLOUD_DIR" "$LOCALAPPDATA"
-cd "$launcher_dir" && exec mono SteamLauncher.exe "$@"
+# Windows names a process after its exe, and the launcher's one-copy check looks for that name:
+# a copy of the Mono runtime named after the launcher gives its process the same name here.
+[ -x "$launcher_dir/SteamLauncher" ] || cp "$(readlink -f "$(command -v mono)")" "$launcher_dir/SteamLauncher"
+cd "$launcher_dir" && exec ./SteamLauncher SteamLauncher.exe "$@"
