@@ -53,12 +53,6 @@ namespace SteamLauncher.Tests
             return Private<LauncherConfig>(form, "m_LauncherConfig");
         }
 
-        private static void Select(LauncherConfig config, string tag, int id)
-        {
-            AppendControl.AppendComboBox combo = GetControl<AppendControl.AppendComboBox>(config, tag, EnControlID.ComboBox);
-            combo.SelectedItem = combo.Items.Cast<LauncherCommonType.PulldownItemObject>().First(item => item.GetID() == id);
-        }
-
         private static Dictionary<string, string> SavedItems(string path)
         {
             return File.ReadAllLines(path).Skip(3).ToDictionary(line => line.Split('=')[0], line => line.Split('=')[1]);

@@ -41,12 +41,6 @@ namespace SteamLauncher.Tests
             return m_config.GetControlFromTagName(tag).GetLastSelectedValue();
         }
 
-        private void Select(string tag, int id)
-        {
-            AppendControl.AppendComboBox combo = GetControl<AppendControl.AppendComboBox>(m_config, tag, EnControlID.ComboBox);
-            combo.SelectedItem = combo.Items.Cast<LauncherCommonType.PulldownItemObject>().First(item => item.GetID() == id);
-        }
-
         private static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control ctrl in parent.Controls)
@@ -158,13 +152,13 @@ namespace SteamLauncher.Tests
             AppendControl.AppendComboBox shadow = GetControl<AppendControl.AppendComboBox>(m_config, "shadow_quality", EnControlID.ComboBox);
             Assert.False(shadow.Enabled);
 
-            Select("graphics_quality", 0);
+            Select(m_config, "graphics_quality", 0);
             Assert.Equal(0, SelectedId("shadow_quality"));
             Assert.False(shadow.Enabled);
 
-            Select("graphics_quality", 3);
+            Select(m_config, "graphics_quality", 3);
             Assert.True(shadow.Enabled);
-            Select("shadow_quality", 1);
+            Select(m_config, "shadow_quality", 1);
             Assert.Equal(1, SelectedId("shadow_quality"));
         }
 
@@ -177,7 +171,7 @@ namespace SteamLauncher.Tests
             LauncherCommonType.PictureLabelControl left_info = (LauncherCommonType.PictureLabelControl)m_config.GetControlFromTagName("key_left");
             Assert.Equal("Move left (A)", left.Text);
 
-            Select("keyboard_layout", 1);
+            Select(m_config, "keyboard_layout", 1);
             Assert.Equal("Move left (Q)", left.Text);
             Assert.Same(left_info.variable_image_info.GetImageInfo(1).GetBitmap(), left_picture.Image);
             Assert.Equal("Move forward (Z)", GetControl<Label>(m_config, "key_forward", EnControlID.Label).Text);

@@ -129,6 +129,12 @@ namespace SteamLauncher.Tests
             return config.GetControlFromTagName(tag).GetControl<T>(id);
         }
 
+        protected static void Select(LauncherConfig config, string tag, int id)
+        {
+            AppendControl.AppendComboBox combo = GetControl<AppendControl.AppendComboBox>(config, tag, LauncherCommonType.BaseControl.EnControlID.ComboBox);
+            combo.SelectedItem = combo.Items.Cast<LauncherCommonType.PulldownItemObject>().First(item => item.GetID() == id);
+        }
+
         // Application.DoEvents を繰り返して条件を待つ
         protected static bool WaitFor(Func<bool> condition, int timeout_ms = 10000)
         {
