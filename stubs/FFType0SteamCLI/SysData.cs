@@ -230,6 +230,7 @@ namespace FFType0SteamCLI
             return file != null && File.Exists(file) && !ReadFile(file, out items, out timestamp, out checksum);
         }
 
+        // 読めないファイルは DateTime.MinValue
         private static DateTime ReadTimestamp(string file)
         {
             Dictionary<string, int> items;
@@ -244,10 +245,8 @@ namespace FFType0SteamCLI
 
         private static bool GetTimestamp(string file, ref TimeValue time_value)
         {
-            Dictionary<string, int> items;
-            DateTime timestamp;
-            uint checksum;
-            if (file == null || !File.Exists(file) || !ReadFile(file, out items, out timestamp, out checksum))
+            DateTime timestamp = ReadTimestamp(file);
+            if (timestamp == DateTime.MinValue)
             {
                 return false;
             }
