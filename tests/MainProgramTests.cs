@@ -58,10 +58,22 @@ namespace SteamLauncher.Tests
             return File.ReadAllLines(path).Skip(3).ToDictionary(line => line.Split('=')[0], line => line.Split('=')[1]);
         }
 
+        // cmd.exe の出力 (ゲームの出力) をファイルに受ける
+        private string RecordGameOutput()
+        {
+            string output = Path.Combine(m_root, "game-output.txt");
+            string wrapper = Path.Combine(m_root, "cmd.exe");
+            File.WriteAllText(wrapper, "#!/bin/sh\n\"" + Environment.GetEnvironmentVariable("ComSpec") + "\" \"$@\" > \"" + output + "\"\n");
+            Process.Start("chmod", "+x " + wrapper).WaitForExit();
+            Environment.SetEnvironmentVariable("ComSpec", wrapper);
+            return output;
+        }
+
         [Fact]
         public void PlaySavesShowsTheEndWarningsAndStartsTheGame()
         {
             SetCloud(true);
+            string game_output = RecordGameOutput();
             LauncherForm form = null;
             using (PopupAnswerer answerer = new PopupAnswerer())
             {
@@ -91,6 +103,7 @@ namespace SteamLauncher.Tests
                 Assert.StartsWith("V-Sync is off.", answerer.Messages[1]);
             }
             Assert.True(form.IsStartedPlayGame());
+            Assert.StartsWith("Game started.", File.ReadAllText(game_output));
 
             Dictionary<string, string> saved = SavedItems(m_local_path);
             Assert.Equal("1", saved["resolution"]);
@@ -104,6 +117,7 @@ namespace SteamLauncher.Tests
         [Fact]
         public void SaveFailureIsReportedAndTheGameStillStarts()
         {
+            string game_output = RecordGameOutput();
             using (PopupAnswerer answerer = new PopupAnswerer())
             {
                 RunMain(() =>
@@ -119,6 +133,7 @@ namespace SteamLauncher.Tests
                 });
                 Assert.Equal("Failed to save the system data.", answerer.Messages.Single());
             }
+            Assert.StartsWith("Game started.", File.ReadAllText(game_output));
         }
 
         [Fact]

@@ -17,19 +17,20 @@ namespace SteamLauncher.Tests
     {
         private static readonly string s_launcher_dir = AppDomain.CurrentDomain.BaseDirectory;
 
-        private static Process Start(string file, string arguments)
+        private static Process Start(string file, string arguments, string steam_app_id = null)
         {
             ProcessStartInfo info = new ProcessStartInfo(file, arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.WorkingDirectory = s_launcher_dir;
             info.EnvironmentVariables["LAUNCHER_DIR"] = s_launcher_dir;
+            if (steam_app_id != null) { info.EnvironmentVariables["SteamAppId"] = steam_app_id; }
             return Process.Start(info);
         }
 
-        private static Process StartFromSteam()
+        private static Process StartFromSteam(string steam_app_id = null)
         {
-            return Start("bash", Path.Combine(RepoDir, "stubs", "steam-client.sh"));
+            return Start("bash", Path.Combine(RepoDir, "stubs", "steam-client.sh"), steam_app_id);
         }
 
         private static string XDoTool(string arguments)
@@ -72,10 +73,17 @@ namespace SteamLauncher.Tests
         [Fact]
         public void NotStartedBySteamExitsAtOnce()
         {
-            Environment.SetEnvironmentVariable("SteamAppId", null);
-            Process launcher = Start("mono", "SteamLauncher.exe");
-            Assert.True(launcher.WaitForExit(20000));
-            Assert.Equal(0, launcher.ExitCode);
+            // SteamAppId が空: 一つだけのコピーとして Steam の確認まで進み、窓を開かずに終わる
+            Process launcher = StartFromSteam("");
+            try
+            {
+                Assert.True(launcher.WaitForExit(20000));
+                Assert.Equal(0, launcher.ExitCode);
+            }
+            finally
+            {
+                if (!launcher.HasExited) { launcher.Kill(); }
+            }
         }
 
         [Fact]

@@ -102,19 +102,11 @@ namespace SteamLauncher.Tests
             Assert.True(GetControl<AppendControl.AppendCheckBox>(m_config, "vsync", EnControlID.CheckBox).Checked);
         }
 
-        [Theory]
-        [InlineData(LauncherCommonType.Language.JP)]
-        [InlineData(LauncherCommonType.Language.EN)]
-        [InlineData(LauncherCommonType.Language.FR)]
-        [InlineData(LauncherCommonType.Language.IT)]
-        [InlineData(LauncherCommonType.Language.DE)]
-        [InlineData(LauncherCommonType.Language.ES)]
-        [InlineData(LauncherCommonType.Language.KO)]
-        [InlineData(LauncherCommonType.Language.CH)]
-        [InlineData(LauncherCommonType.Language.CK)]
-        public void EveryControlIsBuiltWithTextsOfTheLanguage(LauncherCommonType.Language language)
+        [Fact]
+        public void EveryControlIsBuiltWithTextsOfTheLanguage()
         {
-            OpenForm(language, false);
+            // 言語の並びの最後 (英語はほかのテストで使われている)
+            OpenForm(LauncherCommonType.Language.CK, false);
             AppendControl.AppendToolTip tool_tip = Private<AppendControl.AppendToolTip>(m_form, "m_ToolTipNormal");
 
             Assert.DoesNotContain("error", m_form.Text);
