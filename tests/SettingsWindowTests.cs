@@ -32,7 +32,8 @@ namespace SteamLauncher.Tests
 
         public override void Dispose()
         {
-            if (m_form != null) { m_form.Close(); m_form.Dispose(); }
+            // 窓を消す要求を X サーバーに届ける (残ると ProcessTests が別の窓を見つける)
+            if (m_form != null) { m_form.Close(); m_form.Dispose(); Application.DoEvents(); }
             base.Dispose();
         }
 
