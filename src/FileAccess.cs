@@ -38,7 +38,7 @@ namespace SteamLauncher
         {
             if (ExistsFile(path))
             {
-                System.IO.FileStream fs = System.IO.File.Open(path, System.IO.FileMode.Open);
+                System.IO.FileStream fs = System.IO.File.Open(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
 
                 // For a file shorter than byte_size, the rest of bytes keeps its earlier contents.
                 fs.Read(bytes, 0, byte_size);

@@ -170,7 +170,7 @@ namespace SteamLauncher
 				}
 
 				// すべてのcursorの取得
-				System.Xml.XmlNodeList xml_cursor_list = XmlCommon.GetXmlNodes( xml_ctrl_declare, "ctrl_curosr" );
+				System.Xml.XmlNodeList xml_cursor_list = XmlCommon.GetXmlNodes( xml_ctrl_declare, "ctrl_cursor" );
 				foreach( System.Xml.XmlElement xml_cursor in xml_cursor_list )
 				{
 					LauncherCommonType.CursorControl cursor = new LauncherCommonType.CursorControl(language);

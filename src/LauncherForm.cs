@@ -564,7 +564,9 @@ namespace SteamLauncher
             SelectForm popup_form = new SelectForm(popup, font, font_color, this, this.m_LanguageType);
             popup_form.ShowDialog();
 
-            return popup_form.GetSelectResult();
+            int select_result = popup_form.GetSelectResult();
+            popup_form.Dispose();
+            return select_result;
         }
 
         private bool StartedWarningWindow(string timing)
@@ -1269,6 +1271,8 @@ namespace SteamLauncher
             tg.DrawString(cLabel2.Text, cLabel2.Font, Brushes.Black, 0, 0, Format);
             SizeF MeasuredStringSize = tg.MeasureString(cLabel2.Text, cLabel2.Font, 200, Format);
             tg.Dispose();
+            Format.Dispose();
+            temp_bitmap.Dispose();
             XpReal = (int)Math.Floor(MeasuredStringSize.Width);
             // The max label is right-aligned to the track bar's right edge, so the track bar size
             // must be set before this line. E.g. width 200 and text 30 wide: X moves by 170.

@@ -177,6 +177,8 @@ namespace SteamLauncher
 			g.DrawString( draw_string, font, Brushes.Black, 0, 0, sf );
 			SizeF drawSize = g.MeasureString(draw_string, font,width,sf );
 			g.Dispose();
+			sf.Dispose();
+			image.Dispose();
 
 			Size str_size=new Size(0,0);
 			// The width is rounded up, widened by 20% and then truncated. For example, 100.3

@@ -454,6 +454,8 @@ namespace SteamLauncher
 								graph_font.DrawString(rectInfo.GetText(language), font, Brushes.Black, 0.0f, 0.0f, strFmt);
 								SizeF StrH = graph_font.MeasureString(rectInfo.GetText(language), font, 300, strFmt);
 								graph_font.Dispose();
+								strFmt.Dispose();
+								bmp_font.Dispose();
 
 								// Floor drops the fraction, so 55.7 becomes 55. The drawing pass
 								// floors the same way, so the positions agree.
@@ -528,6 +530,8 @@ namespace SteamLauncher
 								// 切り抜いたピクチャーの画像範囲(コピー先範囲)
 								this.ClipingPicture(ref setPic, bmp_font, rectDest, rectSrc);
 								graph_font.Dispose();
+								strFmt.Dispose();
+								bmp_font.Dispose();
 							}
 						}
 						else

@@ -12,7 +12,7 @@ namespace SteamLauncher
 		/// EnumDisplaySettingsA. Each name field then takes one byte per character, and the offsets
 		/// in DEVMODE assume this.
 		/// </summary>
-		[DllImport("./user32.dll", EntryPoint = "EnumDisplaySettings")]
+		[DllImport("user32.dll", EntryPoint = "EnumDisplaySettings")]
 		private static extern bool EnumDisplaySettings(string deviceName, int modeNum, ref DEVMODE devMode);
 
 		/// <summary>
@@ -29,6 +29,7 @@ namespace SteamLauncher
 			// gives true, whatever its refresh rate.
 			bool IsSucceed = false;
 			DEVMODE vDevMode = new DEVMODE();
+			vDevMode.dmSize = (short)Marshal.SizeOf(typeof(DEVMODE));
 			int i = 0;
 			// apiを叩く
 			while (DisplaySetting.EnumDisplaySettings(null, i, ref vDevMode))
@@ -39,8 +40,9 @@ namespace SteamLauncher
 					break;
 				}
 				i++;
-				// Each call receives a freshly zeroed structure.
+				// Each call receives a freshly zeroed structure with its size set.
 				vDevMode = new DEVMODE();
+				vDevMode.dmSize = (short)Marshal.SizeOf(typeof(DEVMODE));
 			}
 			return IsSucceed;
 		}
@@ -67,7 +69,7 @@ namespace SteamLauncher
 			short dmDriverVersion;
 
 			[FieldOffset(36)]
-			short dmSize;
+			public short dmSize;
 
 			[FieldOffset(38)]
 			short dmDriverExtra;

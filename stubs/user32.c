@@ -3,7 +3,8 @@
  * makes. Built by the launcher's project into user32.dll beside SteamLauncher.exe, where Mono
  * looks first.
  *  - EnumDisplaySettings lists the display modes of the X display the launcher runs on: mode 0 is
- *    the screen's size, the next ones the sizes XRandR lists for it.
+ *    the screen's size, the next ones the sizes XRandR lists for it. As in user32, the caller
+ *    sets dmSize; a structure too small for the fields written here is refused.
  *  - GetSystemMenu / RemoveMenu: windows under Mono have no system menu, so nothing is removed.
  */
 #include <X11/Xlib.h>
@@ -11,12 +12,19 @@
 #include <string.h>
 
 /* DEVMODE の位置 (displaysetting.cs) */
+#define DM_SIZE_OFFSET 36
 #define DM_BITSPERPEL_OFFSET 104
 #define DM_PELSWIDTH_OFFSET 108
 #define DM_PELSHEIGHT_OFFSET 112
 
 int EnumDisplaySettings(const char *device_name, int mode_num, char *dev_mode)
 {
+	short size;
+	memcpy(&size, dev_mode + DM_SIZE_OFFSET, sizeof(short));
+	if (size < DM_PELSHEIGHT_OFFSET + (int)sizeof(int)) {
+		return 0;
+	}
+
 	Display *display = XOpenDisplay(NULL);
 	if (display == NULL || mode_num < 0) {
 		if (display != NULL) {
