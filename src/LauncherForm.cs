@@ -726,7 +726,7 @@ namespace SteamLauncher
             {
                 // A button has no stored value, so a click is always reported to the link logic as
                 // 1.
-                m_LauncherConfig.LinkStateChanged(bctrl.GetNameTag(), (int)1);
+                m_LauncherConfig.LinkStateChanged(bctrl.GetNameTag(), 1);
             }
         }
 
@@ -775,9 +775,8 @@ namespace SteamLauncher
                                             atip.GetFont(),
                                             tip_str);
 
-                tip_size.Width = (int)((float)tip_size.Width);
                 //ポップアップのサイズを拡張
-                tip_size.Height = (int)((float)tip_size.Height * 1.5f);
+                tip_size.Height = (int)(tip_size.Height * 1.5f);
                 e.ToolTipSize = tip_size;
             }
         }
@@ -897,8 +896,8 @@ namespace SteamLauncher
             {
                 // The cursor sits left of the control, a tenth of its own width apart, centered on
                 // the control's middle. E.g. left 100, middle 50, cursor 20x16: Location (78, 42).
-                cX -= (int)((float)picbox.Size.Width * 1.1f);
-                cY -= (int)picbox.Size.Height / 2;
+                cX -= (int)(picbox.Size.Width * 1.1f);
+                cY -= picbox.Size.Height / 2;
 
                 picbox.Location = new Point(cX, cY);
                 picbox.ResetBackColor();
@@ -1364,11 +1363,6 @@ namespace SteamLauncher
             //フォント設定
             this.ControlFontConfig<AppendControl.AppendLabel>(ref cTextBox, info.font, language);
 
-            if (info.def.GetUse() == true)
-            {
-                int v = info.def.GetDefault(language);
-            }
-
             //ラベル所得
             LauncherCommonType.TextInfo tmp_textinfo = info.variable_text_info.GetTextInfo(info.def.GetDefault(language));
             if (tmp_textinfo.GetUse() == true)
@@ -1383,7 +1377,7 @@ namespace SteamLauncher
             //最大幅でボックスを自動調整
             Size uSize = info.variable_text_info.GetTextMaxSize(cTextBox.Font, language);
             //余白を修正
-            uSize.Width = (int)((float)uSize.Width * 0.9167f);
+            uSize.Width = (int)(uSize.Width * 0.9167f);
             if (info.tabreg.tab_name == "tab_page_keyboard_config")
             {
                 uSize.Width = 230;
@@ -1489,7 +1483,7 @@ namespace SteamLauncher
             LauncherCommonType.AlignInfo i_info = info.btn_info.GetAlign();
 
             //ボタン上下div幅
-            int divsize = info.btn_info.GetDivSize() > 0 ? (int)(i_aspect_size.Height / (100 / info.btn_info.GetDivSize())) : 0;
+            int divsize = info.btn_info.GetDivSize() > 0 ? i_aspect_size.Height / (100 / info.btn_info.GetDivSize()) : 0;
             //ボタン左右差サイズ
             int cocIntervalSize = i_info.GetAlignBetween() > 0f ? (int)(i_aspect_size.Width / (100.0f / i_info.GetAlignBetween())) : 0;
             //ボタン左端位置サイズ
@@ -1567,7 +1561,6 @@ namespace SteamLauncher
                 this.ControlBackColorConfig<AppendControl.AppendLabel>(ref iButton, tab_page_info.tab_color.SearchColor("tab_active"));
 
                 //画像読み込みの指定があるならstreachで設定
-                tab_page_info.color.GetUse();
                 if (tab_page_info.tab_image.GetUse() == true)
                 {
                     iButton.BackgroundImageLayout = ImageLayout.Stretch;

@@ -183,7 +183,7 @@ namespace SteamLauncher
 			Size str_size=new Size(0,0);
 			// The width is rounded up, widened by 20% and then truncated. For example, 100.3
 			// becomes 101, then 121.2, then 121.
-			str_size.Width = (int)( Math.Ceiling((double)drawSize.Width) * 1.2f );
+			str_size.Width = (int)( Math.Ceiling(drawSize.Width) * 1.2f );
 			// The height is always one line at the font height, even when MeasureString wrapped
 			// the text.
 			str_size.Height = font.Height;

@@ -62,10 +62,9 @@ namespace SteamLauncher
 
                 //システムデータを読み込む
                 bool watched = false;
-                EnLoadingResult result = EnLoadingResult.Default;
                 // LoadSystemData may show dialogs of its own. It returns only after an attempt in
                 // which the cloud setting did not change, and it never returns Destruct.
-                result = LoadSystemData(m_launcher_config, m_language, ref watched);
+                EnLoadingResult result = LoadSystemData(m_launcher_config, m_language, ref watched);
 
                 //システムデータ読み込みから得た結果からロード画面を作成する
                 bool is_cloud_load = (result != EnLoadingResult.Default);
@@ -670,7 +669,7 @@ namespace SteamLauncher
         /// <summary>
         /// Passed to the restart check in SteamInitialize.
         /// </summary>
-        static uint k_SteamAppId = (uint)340170;
+        static uint k_SteamAppId = 340170;
 
         //システムデータ（初期化&クラウド）監視用クラス
         struct DuringSystemLoadingWatchedCloudStatus
