@@ -2134,7 +2134,7 @@ namespace SteamLauncher
                             // An unknown colour name gives black. color_list must not be null.
                             if (!color_list.SearchColor(font_color, ref m_color))
                             {
-                                m_color = Color.FromArgb(0, 0, 0);
+                                m_color = Color.Black;
                             }
                         }
                     }

@@ -1448,7 +1448,7 @@ namespace SteamLauncher
                     if (copydata != null)
                     {
                         //透過処理
-                        Color c = Color.FromArgb(255, 255, 255);
+                        Color c = Color.White;
                         copydata.MakeTransparent(c);
 
                         //セーブ

@@ -39,7 +39,7 @@ namespace FFType0SteamCLI
         private const int k_pad_max = 4;
 
         // Windowsの仮想キーコード (EnAppKeyboardKey の順)
-        private static readonly int[] s_virtual_keys = { 13, 38, 40, 37, 39, 9, 17 };
+        private static readonly Keys[] s_virtual_keys = { Keys.Return, Keys.Up, Keys.Down, Keys.Left, Keys.Right, Keys.Tab, Keys.ControlKey };
 
         // 入力の状態: 押されている / 前回の更新から押された
         private class KeyState
@@ -78,7 +78,7 @@ namespace FFType0SteamCLI
             {
                 if (m.Msg == 0x100 || m.Msg == 0x101)
                 {
-                    int key = System.Array.IndexOf(s_virtual_keys, (int)m.WParam);
+                    int key = System.Array.IndexOf(s_virtual_keys, (Keys)(int)m.WParam);
                     if (key >= 0)
                     {
                         s_keyboard.SetKey(key, m.Msg == 0x100);
