@@ -3231,12 +3231,8 @@ namespace SteamLauncher
             public List<GraphicTabPageControl>      tab_page = new List<GraphicTabPageControl>();
             public int                              active_page = -1;
 
-            /// <summary>
-            /// _NormalControl has the same value, 3, as GraphicTab, so GetControlType on this
-            /// control compares equal to GraphicTab.
-            /// </summary>
             public GraphicTabControl(Language lang)
-                : base(ControlType._NormalControl, lang)
+                : base(ControlType.GraphicTab, lang)
             { }
 
             public override void InnerDataDeserialize(System.Xml.XmlElement elem, GeneralListInfo general_list)

@@ -317,7 +317,7 @@ namespace SteamLauncher
 
 			// A control found with this tag and type must be a GraphicTabControl, or the cast
 			// throws.
-			LauncherCommonType.BaseControl ctrl = GetControlFromTagName( tab_name, LauncherCommonType.ControlType._NormalControl );
+			LauncherCommonType.BaseControl ctrl = GetControlFromTagName( tab_name, LauncherCommonType.ControlType.GraphicTab );
 			if( ctrl != null )
 			{
 				LauncherCommonType.GraphicTabControl tab = (LauncherCommonType.GraphicTabControl)ctrl;
@@ -337,7 +337,7 @@ namespace SteamLauncher
 		{
 			// Unlike the overload by name, this returns the tab that owns the hash code, not its
 			// active page.
-			LauncherCommonType.BaseControl ctrl = GetControlFromHashCode( hash_code, LauncherCommonType.ControlType._NormalControl );
+			LauncherCommonType.BaseControl ctrl = GetControlFromHashCode( hash_code, LauncherCommonType.ControlType.GraphicTab );
 			if( ctrl != null )
 			{
 				LauncherCommonType.GraphicTabControl tab = (LauncherCommonType.GraphicTabControl)ctrl;

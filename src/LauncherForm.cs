@@ -482,8 +482,7 @@ namespace SteamLauncher
                     case LauncherCommonType.ControlType.Pulldown:
                         RefleshPulldownGroup(language, (LauncherCommonType.PulldownControl)bctrl);
                         break;
-                    // This control type holds graphic tab groups, hence the cast.
-                    case LauncherCommonType.ControlType._NormalControl:
+                    case LauncherCommonType.ControlType.GraphicTab:
                         RefleshGraphicTabGroup(language, (LauncherCommonType.GraphicTabControl)bctrl);
                         break;
                     case LauncherCommonType.ControlType.Slider:
@@ -746,7 +745,7 @@ namespace SteamLauncher
             bctrl = this.m_LauncherConfig.ChangeGraphicTabPage(sender.GetHashCode(), m_Language);
             this.ResumeLayout(false);
 
-            if (bctrl != null && bctrl.GetControlType() == LauncherCommonType.ControlType._NormalControl)
+            if (bctrl != null && bctrl.GetControlType() == LauncherCommonType.ControlType.GraphicTab)
             {
                 LauncherCommonType.GraphicTabControl gtab = (LauncherCommonType.GraphicTabControl)bctrl;
                 LauncherCommonType.GraphicTabPageControl gtab_page = gtab.GetActivePage();
