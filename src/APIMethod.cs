@@ -217,13 +217,13 @@ namespace SteamLauncher
         }
 
         //クラウド上にあるバッファが壊れているか
-        public static bool SysDataCheckColudDestory(string cloud_path)
+        public static bool SysDataCheckCloudDestroy(string cloud_path)
         {
             return method.SysDataCheckColudDestory(cloud_path);
         }
 
         //ローカルにあるバッファが壊れているか
-        public static bool SysDataCheckLocalDestory(string local_path)
+        public static bool SysDataCheckLocalDestroy(string local_path)
         {
             return method.SysDataCheckLocalDestory(local_path);
         }

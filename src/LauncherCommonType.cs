@@ -1533,16 +1533,16 @@ namespace SteamLauncher
 
                 if (elem != null)
                 {
-                    System.Xml.XmlElement color_elem = XmlCommon.GetXmlElement(elem, "tab_image");
+                    System.Xml.XmlElement tab_image_elem = XmlCommon.GetXmlElement(elem, "tab_image");
 
-                    if (color_elem != null)
+                    if (tab_image_elem != null)
                     {
-                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(color_elem, "image");
+                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(tab_image_elem, "image");
 
-                        foreach (System.Xml.XmlElement factor_elem in list)
+                        foreach (System.Xml.XmlElement image_elem in list)
                         {
                             VariableTabImageInfo info = new VariableTabImageInfo();
-                            info.Deserialize(factor_elem, general_list);
+                            info.Deserialize(image_elem, general_list);
 
                             // Only images with at least one factor are kept. Two images with the
                             // same name make Add throw.
@@ -2250,11 +2250,11 @@ namespace SteamLauncher
 
                 if (elem != null)
                 {
-                    System.Xml.XmlElement font_elem = XmlCommon.GetXmlElement(elem, tag);
+                    System.Xml.XmlElement offset_elem = XmlCommon.GetXmlElement(elem, tag);
 
-                    if (font_elem != null)
+                    if (offset_elem != null)
                     {
-                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(font_elem, "offset");
+                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(offset_elem, "offset");
 
                         foreach (System.Xml.XmlElement info_elem in list)
                         {
@@ -2271,11 +2271,11 @@ namespace SteamLauncher
             {
                 // On a miss pos_offset is left untouched, so the caller's starting value (0 in
                 // ScaleInfo) stands. The first entry with the name wins.
-                foreach (XmlPosOffset font_unit in m_pos_offset_list)
+                foreach (XmlPosOffset offset_unit in m_pos_offset_list)
                 {
-                    if (font_unit.name == name)
+                    if (offset_unit.name == name)
                     {
-                        pos_offset = font_unit.m_offset;
+                        pos_offset = offset_unit.m_offset;
                         return true;
                     }
                 }
@@ -2306,11 +2306,11 @@ namespace SteamLauncher
                 }
             }
 
-            private List<XmlGeneralText> m_genaral_text_list = new List<XmlGeneralText>();
+            private List<XmlGeneralText> m_general_text_list = new List<XmlGeneralText>();
 
             public void Deserialize(System.Xml.XmlElement elem, string tag)
             {
-                m_genaral_text_list.Clear();
+                m_general_text_list.Clear();
 
                 if (elem != null)
                 {
@@ -2325,7 +2325,7 @@ namespace SteamLauncher
                             XmlGeneralText item = new XmlGeneralText();
                             item.Deserialize(info_elem);
 
-                            m_genaral_text_list.Add(item);
+                            m_general_text_list.Add(item);
                         }
                     }
                 }
@@ -2337,7 +2337,7 @@ namespace SteamLauncher
                 // first item with the name and a loaded text wins.
                 text.Clear();
 
-                foreach (XmlGeneralText text_unit in m_genaral_text_list)
+                foreach (XmlGeneralText text_unit in m_general_text_list)
                 {
                     if (text_unit.m_name == name && text_unit.m_text.GetUse())
                     {
@@ -2391,11 +2391,11 @@ namespace SteamLauncher
 
                 if (elem != null)
                 {
-                    System.Xml.XmlElement font_elem = XmlCommon.GetXmlElement(elem, tag);
+                    System.Xml.XmlElement size_elem = XmlCommon.GetXmlElement(elem, tag);
 
-                    if (font_elem != null)
+                    if (size_elem != null)
                     {
-                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(font_elem, "size");
+                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(size_elem, "size");
 
                         foreach (System.Xml.XmlElement info_elem in list)
                         {
@@ -2466,11 +2466,11 @@ namespace SteamLauncher
 
                 if (elem != null)
                 {
-                    System.Xml.XmlElement font_elem = XmlCommon.GetXmlElement(elem, tag);
+                    System.Xml.XmlElement rect_elem = XmlCommon.GetXmlElement(elem, tag);
 
-                    if (font_elem != null)
+                    if (rect_elem != null)
                     {
-                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(font_elem, "rect");
+                        System.Xml.XmlNodeList list = XmlCommon.GetXmlNodes(rect_elem, "rect");
 
                         foreach (System.Xml.XmlElement info_elem in list)
                         {
@@ -3127,7 +3127,7 @@ namespace SteamLauncher
                 return forward_active_ctrl;
             }
 
-            public BaseControl MoveBackwordControl()
+            public BaseControl MoveBackwardControl()
             {
                 // Mirror of MoveForwardControl: it takes the nearest lower index and wraps to the
                 // highest one. With the example above, from the page (-1) it wraps to C (2), and

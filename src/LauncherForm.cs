@@ -163,11 +163,11 @@ namespace SteamLauncher
 
             //FormStartPosition.CenterParentを使うと親の中心になってしまう(Kodiで使うとシンプルランチャー等のサブフォームが画面サイズより大きなゲーム起動画面システム画面の中心になる)ので、
             //FormStartPosition.Manualで手動設定すること
-            int ScreenCenterX = Screen.PrimaryScreen.Bounds.Width;
-            int ScreenCenterY = Screen.PrimaryScreen.Bounds.Height;
+            int ScreenWidth = Screen.PrimaryScreen.Bounds.Width;
+            int ScreenHeight = Screen.PrimaryScreen.Bounds.Height;
             Point pos = new Point(0, 0);
-            pos.X = (ScreenCenterX - this.ClientSize.Width) / 2;
-            pos.Y = (ScreenCenterY - this.ClientSize.Height) / 2;
+            pos.X = (ScreenWidth - this.ClientSize.Width) / 2;
+            pos.Y = (ScreenHeight - this.ClientSize.Height) / 2;
             // Only Y is clamped, so the title bar stays on screen when the form is taller than the
             // screen.
             if (pos.Y < 0)
@@ -285,7 +285,7 @@ namespace SteamLauncher
                     }
                     else if (APIMethod.XInput_GetPadKey(padid, FFType0SteamCLI.EnAppPadKey.LEFT_TRIGGER).trigger == true)
                     {
-                        LauncherCommonType.BaseControl move_ctrl = gtab_active_page.MoveBackwordControl();
+                        LauncherCommonType.BaseControl move_ctrl = gtab_active_page.MoveBackwardControl();
                         CursorNextMoveReserved(move_ctrl);
                     }
                 }
@@ -316,7 +316,7 @@ namespace SteamLauncher
                 else if (APIMethod.XInput_GetKeyboardKey(FFType0SteamCLI.EnAppKeyboardKey.TAB).trigger == true &&
                             APIMethod.XInput_GetKeyboardKey(FFType0SteamCLI.EnAppKeyboardKey.CTRL).press == true)
                 {
-                    LauncherCommonType.BaseControl move_ctrl = gtab_active_page.MoveBackwordControl();
+                    LauncherCommonType.BaseControl move_ctrl = gtab_active_page.MoveBackwardControl();
                     CursorNextMoveReserved(move_ctrl);
                 }
                 else if (APIMethod.XInput_GetKeyboardKey(FFType0SteamCLI.EnAppKeyboardKey.TAB).trigger == true)
@@ -328,12 +328,12 @@ namespace SteamLauncher
 
             //予約されている次回選択コントロールにカーソルを移動...
             //選択移動後、フォームにフォーカスがなくなって操作不能になってしまう問題修正
-            if (m_CurosrNextMoveReservedCtrl != null)
+            if (m_CursorNextMoveReservedCtrl != null)
             {
-                LauncherCommonType.BaseControl bctrl = this.m_CurosrNextMoveReservedCtrl;
+                LauncherCommonType.BaseControl bctrl = this.m_CursorNextMoveReservedCtrl;
                 // Cleared before Focus, because Focus raises Enter handlers that reserve a control
                 // again; a reservation made there is handled on the next tick.
-                m_CurosrNextMoveReservedCtrl = null;
+                m_CursorNextMoveReservedCtrl = null;
                 if (bctrl.forwardlink.IsEnabled())
                 {
                     if (bctrl.GetControlType() != LauncherCommonType.ControlType.GraphicTabPage)
@@ -863,10 +863,10 @@ namespace SteamLauncher
         {
         }
 
-        LauncherCommonType.BaseControl m_CurosrNextMoveReservedCtrl = null;
+        LauncherCommonType.BaseControl m_CursorNextMoveReservedCtrl = null;
         private void CursorNextMoveReserved(LauncherCommonType.BaseControl bc)
         {
-            m_CurosrNextMoveReservedCtrl = bc;
+            m_CursorNextMoveReservedCtrl = bc;
         }
 
         private void CursorMove(LauncherCommonType.BaseControl bc)
@@ -1492,13 +1492,13 @@ namespace SteamLauncher
             //ボタン上端位置サイズ
             int cocUpmarginSize = i_info.GetAlignUp() > 0f ? (int)(i_aspect_size.Height / (100.0f / i_info.GetAlignUp())) : 0;
             //ボタン下端位置サイズ
-            int cocBawMarginSize = i_info.GetAlignBottom() > 0f ? (int)(i_aspect_size.Height / (100.0f / i_info.GetAlignBottom())) : 0;
+            int cocBottomMarginSize = i_info.GetAlignBottom() > 0f ? (int)(i_aspect_size.Height / (100.0f / i_info.GetAlignBottom())) : 0;
 
             //Button座標の算出
             int bUpper_x = cocLeftmarginSize + i_aspect.X;
             int bUpper_y = cocUpmarginSize + i_aspect.Y;
             int bBottom_x = (i_aspect_size.Width - cocRightmarginSize) + i_aspect.X;
-            int bBottom_y = (divsize - cocBawMarginSize) + i_aspect.Y;
+            int bBottom_y = (divsize - cocBottomMarginSize) + i_aspect.Y;
 
             // Buttons share the span between the left and right margins less the gaps. E.g. width
             // 400 with 5% margins and gap and 3 pages: (380 - 20 - 2 * 20) / 3 = 106. Zero pages
@@ -1643,12 +1643,12 @@ namespace SteamLauncher
                 int i_delta_Y = (this.Size.Height - this.ClientSize.Height);
 
                 //座標とサイズからRectangleを作成（余白）
-                Size m_aspect_size = info.scale.GetSize();
+                Size aspect_size = info.scale.GetSize();
 
-                m_aspect_size.Width += i_delta_X;
-                m_aspect_size.Height += i_delta_Y;
+                aspect_size.Width += i_delta_X;
+                aspect_size.Height += i_delta_Y;
 
-                this.Size = m_aspect_size;
+                this.Size = aspect_size;
             }
 
             //色

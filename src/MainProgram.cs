@@ -498,8 +498,8 @@ namespace SteamLauncher
             if (!b_cloud_noexist && !b_local_noexist)
             {
                 //両方存在する場合には、両方ともチェック
-                deleteCloud = APIMethod.SysDataCheckColudDestory(cloud_path);
-                deleteLocal = APIMethod.SysDataCheckLocalDestory(local_path);
+                deleteCloud = APIMethod.SysDataCheckCloudDestroy(cloud_path);
+                deleteLocal = APIMethod.SysDataCheckLocalDestroy(local_path);
                 // Each damage combination has its own popup. With only one copy present, the
                 // shared watched_sysdat_destruct popup is used.
                 if (deleteCloud && deleteLocal)
@@ -524,7 +524,7 @@ namespace SteamLauncher
             else if (!b_cloud_noexist)
             {
                 //クラウドのチェック
-                deleteCloud = APIMethod.SysDataCheckColudDestory(cloud_path);
+                deleteCloud = APIMethod.SysDataCheckCloudDestroy(cloud_path);
                 if (deleteCloud)
                 {
                     LauncherCommonType.PopupInfo popup_info = win_control.popup_list.GetPopupInfo("watched_sysdat_destruct");
@@ -535,7 +535,7 @@ namespace SteamLauncher
             else if (!b_local_noexist)
             {
                 //ローカルのチェック
-                deleteLocal = APIMethod.SysDataCheckLocalDestory(local_path);
+                deleteLocal = APIMethod.SysDataCheckLocalDestroy(local_path);
                 if (deleteLocal)
                 {
                     LauncherCommonType.PopupInfo popup_info = win_control.popup_list.GetPopupInfo("watched_sysdat_destruct");

@@ -15,13 +15,13 @@ namespace SteamLauncher
 		/// <summary>
 		/// 共通情報
 		/// </summary>
-		public class AppendCommom
+		public class AppendCommon
 		{
 			/// <summary>
 			/// The private constructor leaves no way to create an instance, and the class has no
 			/// members.
 			/// </summary>
-			private AppendCommom()
+			private AppendCommon()
 			{
 			}
 		}
@@ -148,7 +148,7 @@ namespace SteamLauncher
 				this.initialDropDownWidth = 0;
 
 				// 作成時の設定
-				this.HandleCreated += new EventHandler(this.BetterComboBox_HandleCreated);
+				this.HandleCreated += new EventHandler(this.AppendComboBox_HandleCreated);
 
 				// スタイルを設定
 				this.SetStyle(ControlStyles.Selectable, false);				// [Selectable = false]				フォーカスをコントロールに取らせないようにする
@@ -207,7 +207,7 @@ namespace SteamLauncher
 			/// </summary>
 			/// <param name="sender"></param>
 			/// <param name="e"></param>
-			private void BetterComboBox_HandleCreated(object sender, EventArgs e)
+			private void AppendComboBox_HandleCreated(object sender, EventArgs e)
 			{
 				// This runs only when the handle is created, so items added afterwards do not
 				// widen the drop-down. CreateGraphics needs that handle, which exists at this
@@ -308,7 +308,7 @@ namespace SteamLauncher
 		/// </summary>
 		public class AppendLabel : Label
 		{
-			public AppendCommom cmn_info;
+			public AppendCommon cmn_info;
 
 			public AppendLabel()
 				: base()
@@ -723,7 +723,7 @@ namespace SteamLauncher
 			/// </summary>
 			/// <param name="control"></param>
 			/// <returns></returns>
-			public bool ContainHitText(Control control)
+			public bool ContainHintText(Control control)
 			{
 				if (control != null &&
 					this.m_caption_tbl.ContainsKey(control.GetHashCode()))
@@ -736,7 +736,7 @@ namespace SteamLauncher
 			public void AbsoluteShow(Control control)
 			{
 				// コントロールが登録されていれば、
-				if (control != null && ContainHitText(control))
+				if (control != null && ContainHintText(control))
 				{
 					// 対応するテキストを探してツールチップを表示
 					string caption = this.GetHintText(control);
