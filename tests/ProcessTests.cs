@@ -92,7 +92,8 @@ namespace SteamLauncher.Tests
             Process launcher = StartFromSteam();
             try
             {
-                XDoTool("search --sync --onlyvisible --name ^Launcher$ windowfocus --sync");
+                // 窓が初めて焦点を得た直後に打ったキーは失われることがあるので、一秒待ってから打つ
+                XDoTool("search --sync --onlyvisible --name ^Launcher$ windowfocus --sync sleep 1");
                 // V-Sync を切って (ページ, 解像度, 品質, V-Sync) ゲーム開始 (カメラ感度, ゲーム開始)
                 XDoTool("key --delay 150 Tab Tab Tab Return Tab Tab Return");
 
