@@ -452,14 +452,14 @@ namespace SteamLauncher
 								Graphics graph_font = Graphics.FromImage(bmp_font);
 								StringFormat strFmt = new StringFormat();
 								graph_font.DrawString(rectInfo.GetText(language), font, Brushes.Black, 0.0f, 0.0f, strFmt);
-								SizeF StrH = graph_font.MeasureString(rectInfo.GetText(language), font, 300, strFmt);
+								SizeF StrSize = graph_font.MeasureString(rectInfo.GetText(language), font, 300, strFmt);
 								graph_font.Dispose();
 								strFmt.Dispose();
 								bmp_font.Dispose();
 
 								// Floor drops the fraction, so 55.7 becomes 55. The drawing pass
 								// floors the same way, so the positions agree.
-								src_width = (int)Math.Floor(StrH.Width);
+								src_width = (int)Math.Floor(StrSize.Width);
 								src_height = font.Height;
 							}
 						}
@@ -503,13 +503,13 @@ namespace SteamLauncher
 								Graphics graph_font = Graphics.FromImage(bmp_font);
 								StringFormat strFmt = new StringFormat();
 								graph_font.DrawString(rectInfo.GetText(language), font, Brushes.Black, 0.0f, 0.0f, strFmt);
-								SizeF StrH = graph_font.MeasureString(rectInfo.GetText(language), font, 300, strFmt);
+								SizeF StrSize = graph_font.MeasureString(rectInfo.GetText(language), font, 300, strFmt);
 
 								// RECTANGLEのサイズ
 								Rectangle rectSrc = new Rectangle(
 														0,
 														0,
-														(int)Math.Floor(StrH.Width),
+														(int)Math.Floor(StrSize.Width),
 														font.Height);
 
 								// Integer division rounds an odd difference down: height 24 with a
