@@ -859,7 +859,7 @@ namespace SteamLauncher
 
             CursorNextMoveReserved(bctrl);
         }
-        private void Control1_ChangeUICues(object sender, System.Windows.Forms.UICuesEventArgs e)
+        private void ButtonChangeUICuesCallback(object sender, System.Windows.Forms.UICuesEventArgs e)
         {
         }
 
@@ -1770,7 +1770,7 @@ namespace SteamLauncher
             Control.Click += ButtonEnterCallback;
             Control.Enter += ButtonEnterCallback;
 
-            Control.ChangeUICues += Control1_ChangeUICues;
+            Control.ChangeUICues += ButtonChangeUICuesCallback;
 
             m_ControlItemList.Add(new ControlItem(priority, Control));
 
